@@ -68,6 +68,7 @@ public class Data
 																 "GIRAFFE_EXP", 
 																 };
 	public static ENDING ending = ENDING.NONE;
+	public static ENDING ENDING_BAD = ENDING.NONE;
 
 	public static bool amazon = false;
 	public static string prefix = string.Empty;
