@@ -82,7 +82,7 @@ public class Book : MonoBehaviour {
 				};
 	
 	/// <summary>
-	/// Not read by SetGiraffe, which uses the x table for both axes.
+	/// Indexed by level like _giraffe_pos_x; SetGiraffe reads the y offset from it.
 	/// </summary>
 	private static int[] _giraffe_pos_y = new int[]{
 		        0, // 0 
@@ -863,8 +863,7 @@ public class Book : MonoBehaviour {
 		
 		float move = _giraffe_pos_x[level];
 		
-		// The x offset is applied to both x and y.
-		sprite.transform.localPosition = new Vector3(move,move,sprite.transform.localPosition.z);
+		sprite.transform.localPosition = new Vector3(move,_giraffe_pos_y[level],sprite.transform.localPosition.z);
 	}
 	
 	public string GetGiraffeDesc(int level){

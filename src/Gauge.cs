@@ -16,6 +16,7 @@ public class Gauge : MonoBehaviour
 
 	public void SetGaugeMax ()
 	{
+		max = _sprite.Animation.frameCount;
 	}
 
 	/// <summary>

@@ -25,7 +25,7 @@ public class InfoView : MonoBehaviour {
 
 
 	public void OnClickAlpaca1 (){
-		book.manager.PlayClickSE();
+		(book != null ? book.manager : ending.m).PlayClickSE();
 
 		//Amazon
 		if(Data.amazon){
@@ -50,7 +50,7 @@ public class InfoView : MonoBehaviour {
 	}
 
 	public void OnClickAlpaca2 (){
-		book.manager.PlayClickSE();
+		(book != null ? book.manager : ending.m).PlayClickSE();
 
 		//Amazon
 		if(Data.amazon){
