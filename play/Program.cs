@@ -117,8 +117,9 @@ public static class Program
 		Console.WriteLine("open: " + (open.Count == 0 ? "-" : string.Join(" ", open)));
 		foreach (GameObject o in Engine.scene)
 		{
+			// Food giraffes' parts are shown on their own lines below.
 			Transform parent = o.transform.parent;
-			if (o.activeInHierarchy && (parent == null || parent.gameObject.GetComponent<Giraffe>() == null || parent.gameObject.GetComponent<GiraffeMain>() != null))
+			if (o.activeInHierarchy && (parent == null || parent.gameObject.name != "giraffe"))
 			{
 				string shown = Shown(o);
 				if (shown.Length > 0)
