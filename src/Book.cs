@@ -329,7 +329,7 @@ public class Book : MonoBehaviour {
 				 "the past may not like it, but these changes can't be \n",
 				 "stopped. Next time Giraffe may not like it either.\n",
 				 "\n",
-				 "Next time Giraffe may not like it either."},
+				 ""},
 		
 				{"At a glance it doesn't seem like the world has changed \n",
 				 "much, but it has, without a doubt. And here are the other, \n",

@@ -246,10 +246,10 @@ public class Data
 	
 			PlayerPrefs.SetInt("GIRAFFE_EXP", exp);
 	
-			// total_exp is clamped to EXP_MAX; with the current table EXP_MAX is 5,410.
-			if (total_exp + exp <= EXP_MAX)
+			// total_exp grows by each gain, clamped to EXP_MAX (5,290 with the current table).
+			if (total_exp + m <= EXP_MAX)
 			{
-				total_exp += exp;
+				total_exp += m;
 			}
 			else
 			{

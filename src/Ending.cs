@@ -296,6 +296,8 @@ public class Ending : MonoBehaviour
 		{
 			m.game_main.PauseBGM();
 			m.game_main.gm.AllGiraffeControl(false);
+			// The lines were seen already; only the credits line is left to show.
+			_text_pos = _ending_desc.Length - 1;
 
 			// Plays only the last stage of the A/B animation, since the earlier stages were
 			// already seen.
@@ -322,8 +324,9 @@ public class Ending : MonoBehaviour
 
 		for (int i = 0; i < 10; i++)
 		{
-			rend.material.color = new Color(1.0f, 1.0f, 1.0f, c);
 			c += 0.1f;
+			rend.material.color = new Color(1.0f, 1.0f, 1.0f, c);
+			yield return new WaitForSeconds(0.1f);
 		}
 
 		Debug.Log("ENDING LAST");

@@ -321,7 +321,8 @@ public class GiraffeManager : MonoBehaviour
 		for (int n = 0; n < FOOD_MAX; n++) {
 			if (enable) {
 				running = true;
-				foods [n].gameObject.SetActive (true);
+				// Special slots come back only while switched on, as in Run.
+				foods [n].gameObject.SetActive (n < TWEET_GIRAFFE_ID || Data.tweet_giraffe_enabled [n - TWEET_GIRAFFE_ID] == Data.YES);
 			} else {
 				running = false;
 				foods [n].gameObject.SetActive (false);

@@ -243,11 +243,25 @@ public class Manager : MonoBehaviour {
 				Application.CaptureScreenshot(fileName);
 				string path = Application.persistentDataPath + "/" + fileName;
 				Utils.Log("GIRAFFE : " + path);
-				// Runs in the same frame as the capture, which writes later; the file may not
-				// exist yet.
-				WebMediator.SaveGallery(path);
+				// The capture writes at the end of the frame, so the save waits for the file.
+				StartCoroutine(SaveGallery(path));
 			}
 		}
+	}
+
+	IEnumerator SaveGallery(string path){
+		long filesize = 0;
+		float time = 0;
+		// 画像を保存し終えるまで待つ
+		while (filesize == 0 && time < 5.0f) {
+			yield return null;
+			FileInfo fi = new FileInfo (path);
+			if (fi.Exists) {
+				filesize = fi.Length;
+			}
+			time += Time.deltaTime;
+		}
+		WebMediator.SaveGallery(path);
 	}
 
 

@@ -1,4 +1,5 @@
 // Stand-in for the native ad plug-in WebMediator: there is no ad network, so it prints each request and answers as the native SDK does, by SendMessage to the scene's Manager object.
+using System.IO;
 using UnityEngine;
 
 public static class WebMediator
@@ -7,7 +8,7 @@ public static class WebMediator
 
 	public static void ShowBanner() { Debug.Log("[ad] ShowBanner"); }
 
-	public static void SaveGallery(string path) { Debug.Log("[ad] SaveGallery " + path); }
+	public static void SaveGallery(string path) { Debug.Log("[ad] SaveGallery " + path + (File.Exists(path) ? " (" + new FileInfo(path).Length + " bytes)" : " (no file)")); }
 
 	public static void LoadVideo() { Answer("LoadVideo", "videoAdLoaded"); }
 

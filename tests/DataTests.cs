@@ -30,6 +30,7 @@ public class DataTests : GameTest
 		Data.UpdateExp(1);
 		Assert.Equal(1, Data.level);
 		Assert.Equal(0, Data.exp);
+		Assert.Equal(Data.LEVEL_EXP[0], PlayerPrefs.GetInt("GIRAFFE_TOTAL_EXP"));
 	}
 
 	[Fact]

@@ -82,6 +82,11 @@ public class JobTests : GameTest
 		Assert.Equal(0, Data.level);
 		Assert.Equal(1, Data.game_turn);
 		Assert.True(GameScene.game_main.touch);
+		Assert.False(gm.foods[GiraffeManager.TWEET_GIRAFFE_ID].gameObject.activeSelf);
+
+		Restart("ENDING_PHASE=3");
+		Frames(40f);
+		Assert.StartsWith("Sound:", manager.ending.ending_2_text.text);
 	}
 
 	[Fact]
@@ -164,6 +169,7 @@ public class JobTests : GameTest
 
 		Application.systemLanguage = SystemLanguage.Portuguese;
 		Restart("ENDING_PHASE=3");
+		Frames(1.5f);
 		Click("Ending", "OnClickAlpaca");
 		Click("InfoView", "OnClickAlpaca1");
 		Click("InfoView", "OnClickAlpaca2");
@@ -192,10 +198,11 @@ public class JobTests : GameTest
 		Start();
 
 		Click("Manager", "OnClickScreenShot");
+		Frames(1f);
 
 		string[] shots = Directory.GetFiles(Application.persistentDataPath, "*.png");
 		Assert.Single(shots);
-		Assert.Contains("[ad] SaveGallery " + shots[0], Output);
+		Assert.Contains("[ad] SaveGallery " + shots[0] + " (" + new FileInfo(shots[0]).Length + " bytes)", Output);
 	}
 
 	[Fact]
