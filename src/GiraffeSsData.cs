@@ -60,12 +60,12 @@ public class GiraffeSsData : MonoBehaviour {
 
 		// Only the main instance fills the shared sub_ set, always from the level 1 files.
 		if(_id == GIRAFFE_MAIN){ //メイン
-			sub_stay_1 = (SsAnimation)Resources.Load("sspj/Export/assets/g_1_stay_1_run_ssa") as SsAnimation;
-			sub_stay_2 = (SsAnimation)Resources.Load("sspj/Export/assets/g_1_stay_2_run_ssa") as SsAnimation;
-			sub_stay_3 = (SsAnimation)Resources.Load("sspj/Export/assets/g_1_stay_3_run_ssa") as SsAnimation;
-			sub_walk = (SsAnimation)Resources.Load("sspj/Export/assets/g_1_walk_run_ssa") as SsAnimation;
-			sub_down = (SsAnimation)Resources.Load("sspj/Export/assets/g_1_down_run_ssa") as SsAnimation;
-			sub_damage = (SsAnimation)Resources.Load("sspj/Export/assets/g_1_damage_run_ssa") as SsAnimation;
+			sub_stay_1 = Resources.Load("sspj/Export/assets/g_1_stay_1_run_ssa") as SsAnimation;
+			sub_stay_2 = Resources.Load("sspj/Export/assets/g_1_stay_2_run_ssa") as SsAnimation;
+			sub_stay_3 = Resources.Load("sspj/Export/assets/g_1_stay_3_run_ssa") as SsAnimation;
+			sub_walk = Resources.Load("sspj/Export/assets/g_1_walk_run_ssa") as SsAnimation;
+			sub_down = Resources.Load("sspj/Export/assets/g_1_down_run_ssa") as SsAnimation;
+			sub_damage = Resources.Load("sspj/Export/assets/g_1_damage_run_ssa") as SsAnimation;
 		}
 	}
 
