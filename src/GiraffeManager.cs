@@ -100,7 +100,7 @@ public class GiraffeManager : MonoBehaviour
 			Camera.main.fieldOfView = 35;
 		}
 		
-		if (Data.ending != 0) {
+		if (Data.ending != Data.ENDING.NONE) {
 			game_main.m.StartEnding ();
 		}
 
@@ -220,7 +220,7 @@ public class GiraffeManager : MonoBehaviour
 			if (Data.level < Data.LEVEL_NORMAL_MAX) {
 				giraffe.LevelUp ();
 			
-			} else if (Data.ending == 0) {
+			} else if (Data.ending == Data.ENDING.NONE) {
 				Debug.Log("ENDING");
 				game_main.m.StartEnding ();
 			}
