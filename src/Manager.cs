@@ -62,8 +62,8 @@ public class Manager : MonoBehaviour {
 	void Start (){
 		
 		//スマートフォンカメラ調整
-		float aspectWH = (float)Screen.height;
-		float aspectHW = (float)Screen.width;
+		float aspectWH = Screen.height;
+		float aspectHW = Screen.width;
 		if(aspectHW > aspectWH){
 			float t = aspectHW;
 			aspectHW = aspectWH;
