@@ -3,7 +3,7 @@ using UnityEngine;
 public class Aspects : MonoBehaviour {
 
 	/// <summary>
-	/// Read-only in the shown code: CalcAspect writes its own copy of the parameter, so this field
+	/// Never written: CalcAspect writes its own copy of the parameter, so this field
 	/// always stays -1.
 	/// </summary>
 	static float resolutionScale    = -1;

@@ -464,7 +464,7 @@ public class Book : MonoBehaviour {
 	void Update () {
 		
 		// Refreshes the arrows every frame while count is a multiple of 3. Open declares a local
-		// count, so this field is never set by the shown code.
+		// count, so nothing sets this field.
 		if(count % 3 == 0) SetPrevNextView();
 	
 	}
